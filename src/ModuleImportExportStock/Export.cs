@@ -36,6 +36,11 @@ namespace ModuleImportExportStock
         /// Base64-encode it into every request's Authorization header.
         /// </summary>
         String password = "YOUR_INCWO_LOGIN:YOUR_INCWO_PASSWORD";
+        /// <summary>
+        /// Base address of the service's XML API, taken from the INCWO_URL environment variable
+        /// when it is set; every request path is appended to it.
+        /// </summary>
+        String incwoUrl = Environment.GetEnvironmentVariable("INCWO_URL") ?? "https://ee-syrivel.incwo.example";
         private Component component = new Component();
         #endregion
 
@@ -95,7 +100,7 @@ namespace ModuleImportExportStock
                     xml = @"<stock_movement><customer_product_id>" + dataReader[1] + @"</customer_product_id><direction>" + dataReader[2].ToString() + @"</direction><quantity>" + dataReader[3].ToString() + @"</quantity><moved_at>" + dataReader[4].ToString() + @"</moved_at><origin_warehouse_id>" + dataReader[5].ToString() + @"</origin_warehouse_id></stock_movement>";
                     // An error status from the service surfaces as a WebException and jumps to the
                     // catch block, with this row not yet deleted locally.
-                    String rspXML = postIncwo(xml, "https://ee-syrivel.incwo.example/stock_movements/create_inside.xml");
+                    String rspXML = postIncwo(xml, incwoUrl + "/stock_movements/create_inside.xml");
                     XmlSerializer serializer = new XmlSerializer(typeof(Stock_movement));
                     using (TextReader reader = new StringReader(rspXML))
                     {
@@ -118,7 +123,7 @@ namespace ModuleImportExportStock
                         while (dataReader2.Read())
                         {
                             xml = @"<serial_lot><lot_reference>" + dataReader2[0] + @"</lot_reference><stock_movement_id>" + idMouvement + @"</stock_movement_id><customer_product_id>" + dataReader2[1] + @"</customer_product_id><quantity>" + dataReader2[2].ToString() + @"</quantity><warehouse_id>" + dataReader2[3].ToString() + @"</warehouse_id><direction>" + dataReader2[4].ToString() + @"</direction><peremption_date>" + dataReader2[5].ToString() + @"</peremption_date></serial_lot>";
-                            postIncwo(xml, "https://ee-syrivel.incwo.example/serial_lot/serial_lots.xml");
+                            postIncwo(xml, incwoUrl + "/serial_lot/serial_lots.xml");
                         }
                     }
                     connection2.Close();
@@ -160,7 +165,7 @@ namespace ModuleImportExportStock
                 {
                     // Serves as a reachability test: a WebException here sets loop, which skips
                     // the purge entirely and goes straight to the pause.
-                    getIncwo("https://ee-syrivel.incwo.example/customer_products/list/496396.xml");
+                    getIncwo(incwoUrl + "/customer_products/list/496396.xml");
 
                     this.log("erreur du module export des stocks une attente de 5min est lancée pour continuer (Une purge des erreurs est lancée) " + DateTime.Now.ToString());
                     this.log(e.Message);
@@ -196,7 +201,7 @@ namespace ModuleImportExportStock
                             // and their lots.
                             id = Int32.Parse(dataReader[6].ToString());
                             idpro = Int32.Parse(dataReader[1].ToString());
-                            getIncwo("https://ee-syrivel.incwo.example/customer_products/show/496396/" + dataReader[1] + ".xml");
+                            getIncwo(incwoUrl + "/customer_products/show/496396/" + dataReader[1] + ".xml");
                         }
                         loop = true; //pour ne pas boucler si secnd passage pour le pb est toujours en einte la boucle qui nous sors par un false ne se fait pas car pas capté le BDD remplie
                     }

@@ -39,7 +39,7 @@ namespace ModuleImportExportStock
 
 			// The download happens before the DELETE, so a failed request throws while the
 			// previous table contents are still in place.
-			List<string> list2 = this.getIncwoList("https://erp-account.example/customer_products/list/496396.xml", "include_data_editor_lines=1&per_page=50");
+			List<string> list2 = this.getIncwoList(this.incwoUrl + "/customer_products/list/496396.xml", "include_data_editor_lines=1&per_page=50");
 			// connexion carries the per-product commands, while connexion2 is used only for the
 			// two cleanup statements.
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
@@ -216,7 +216,7 @@ namespace ModuleImportExportStock
 			connexion.connexion.Close();
 			// No extra query parameters are passed, so later pages are requested with only
 			// ?page=N.
-			List<string> incwoList = this.getIncwoList("https://erp-account.example/customer_product_lines/index/496396.xml", "");
+			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/customer_product_lines/index/496396.xml", "");
 			List<CustomerProductLines.CustomerProductLines> list = new List<CustomerProductLines.CustomerProductLines>();
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(CustomerProductLines.CustomerProductLines));
 			foreach (string sb in incwoList)
@@ -281,7 +281,7 @@ namespace ModuleImportExportStock
 			connexion.connexion.Close();
 			List<SerialLots.Serial_lots> list = new List<SerialLots.Serial_lots>();
 			// No query parameters are passed, so every lot page is requested.
-			List<string> incwoList = this.getIncwoList("https://erp-account.example/serial_lots/list/496396.xml", "");
+			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/serial_lots/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(SerialLots.Serial_lots));
 			foreach (string sb in incwoList)
 			{
@@ -329,7 +329,7 @@ namespace ModuleImportExportStock
 			connexion.connexion.Close();
 			List<Stock.Warehouse_products_counts> list = new List<Stock.Warehouse_products_counts>();
 			// The warehouse id is concatenated as the last path segment before the .xml suffix.
-			List<string> incwoList = this.getIncwoList("https://erp-account.example/warehouses/stocks/496396/" + config.id_warehouse + ".xml", "");
+			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/warehouses/stocks/496396/" + config.id_warehouse + ".xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(Stock.Warehouse_products_counts));
 			foreach (string sb in incwoList)
 			{
@@ -373,7 +373,7 @@ namespace ModuleImportExportStock
 			connexion.connexion.Close();
 			List<VandorPricings.Vendor_pricings> list = new List<VandorPricings.Vendor_pricings>();
 			new List<string>();
-			List<string> incwoList = this.getIncwoList("https://erp-account.example/vendor_pricings/list/496396.xml", "");
+			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/vendor_pricings/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(VandorPricings.Vendor_pricings));
 			foreach (string sb in incwoList)
 			{
@@ -423,7 +423,7 @@ namespace ModuleImportExportStock
 			connexion.connexion.Close();
 			List<ProductCategories.Customer_product_categories> list = new List<ProductCategories.Customer_product_categories>();
 			new List<string>();
-			List<string> incwoList = this.getIncwoList("https://erp-account.example/customer_product_categories/list/496396.xml", "");
+			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/customer_product_categories/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(ProductCategories.Customer_product_categories));
 			foreach (string sb in incwoList)
 			{
@@ -448,7 +448,7 @@ namespace ModuleImportExportStock
 					List<Products.Customer_products> list2 = new List<Products.Customer_products>();
 					// The category id becomes the query string, for example
 					// product_category_id=12. On later pages it follows page=N after an ampersand.
-					List<string> incwoList2 = this.getIncwoList("https://erp-account.example/customer_products/list/496396.xml", "product_category_id=" + Customer_product_category.Id);
+					List<string> incwoList2 = this.getIncwoList(this.incwoUrl + "/customer_products/list/496396.xml", "product_category_id=" + Customer_product_category.Id);
 					// This serializer is separate because product pages have a different root
 					// element from category pages.
 					XmlSerializer xmlSerializer2 = new XmlSerializer(typeof(Products.Customer_products));
@@ -494,7 +494,7 @@ namespace ModuleImportExportStock
 			connexion.connexion.Close();
 			List<StockAlert.Stock_alerts> list = new List<StockAlert.Stock_alerts>();
 			new List<string>();
-			List<string> incwoList = this.getIncwoList("https://erp-account.example/warehouses/alerts/496396/" + config.id_warehouse + ".xml", "");
+			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/warehouses/alerts/496396/" + config.id_warehouse + ".xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(StockAlert.Stock_alerts));
 			foreach (string sb in incwoList)
 			{
@@ -735,6 +735,12 @@ namespace ModuleImportExportStock
 		/// Authorization header of every request.
 		/// </summary>
 		private string password = "<INCWO_USER>:<INCWO_PASSWORD>";
+
+		/// <summary>
+		/// Base address of the service's XML API, taken from the INCWO_URL environment variable
+		/// when it is set; every request path is appended to it.
+		/// </summary>
+		private string incwoUrl = Environment.GetEnvironmentVariable("INCWO_URL") ?? "https://erp-account.example";
 
 		private Component component = new Component();
 	}
