@@ -111,9 +111,8 @@ namespace ModuleImportExportIncwo.Tests
         [Fact]
         public void SerializeToXmlWritesTheObjectsXml()
         {
-            string xml = Export.SerializeToXml(new Stock_movement { Id = "12", Quantity = "2.5" });
-            Assert.Equal(("12", "2.5"), ((string)XElement.Parse(xml).Element("id"), (string)XElement.Parse(xml).Element("quantity")));
-            Assert.Equal("stock_movement", XElement.Parse(xml).Name.LocalName);
+            XElement xml = XElement.Parse(Export.SerializeToXml(new Stock_movement { Id = "12", Quantity = "2.5" }));
+            Assert.Equal(("stock_movement", "12", "2.5"), (xml.Name.LocalName, (string)xml.Element("id"), (string)xml.Element("quantity")));
         }
     }
 }

@@ -92,7 +92,7 @@ namespace ModuleImportExportIncwo.Tests
 
         public Service(string fakeTime = null)
         {
-            var start = new ProcessStartInfo(fakeTime == null ? "dotnet" : "faketime") { RedirectStandardOutput = true };
+            var start = new ProcessStartInfo(fakeTime == null ? "dotnet" : "faketime");
             if (fakeTime != null)
             {
                 start.ArgumentList.Add("-f");
@@ -101,8 +101,6 @@ namespace ModuleImportExportIncwo.Tests
             }
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "ModuleImportExportIncwo.dll"));
             process = Process.Start(start);
-            process.OutputDataReceived += (sender, e) => { };
-            process.BeginOutputReadLine();
         }
 
         public bool HasExited => process.HasExited;
