@@ -7,7 +7,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 dotnet build -v q -nologo "$here/Stubs.csproj" >/dev/null
 mariadb -uroot < "$here/webapp-seed.sql"
 pkill -f 'bin/Debug/net10.0/Stubs' 2>/dev/null || true
-cd "$here" && nohup dotnet bin/Debug/net10.0/Stubs.dll > stubs.log 2>&1 &
+cd "$here"; nohup dotnet bin/Debug/net10.0/Stubs.dll > stubs.log 2>&1 &
 for i in $(seq 50); do
   curl -s -o /dev/null -u x:y "http://localhost:${ERP_STUB_PORT:-8085}/serial_lots/list/496396.xml" && exit 0
   sleep 0.2
