@@ -80,7 +80,7 @@ namespace Stubs
             {
                 XElement posted = XElement.Load(request.InputStream);
                 if (path == "/stock_movements/create_inside.xml") return CreateMovement(posted, ref status);
-                if (path == "/serial_lot/serial_lots.xml") return CreateLot(posted);
+                if (path == "/serial_lot/serial_lots.xml") return CreateLot(posted, ref status);
             }
             else if (path == "/customer_products/list/496396.xml")
             {
@@ -155,8 +155,13 @@ namespace Stubs
             return movement.ToString();
         }
 
-        private string CreateLot(XElement posted)
+        private string CreateLot(XElement posted, ref int status)
         {
+            if (string.IsNullOrWhiteSpace((string)posted.Element("lot_reference")))
+            {
+                status = 422;
+                return "<errors><error>lot_reference can't be blank</error></errors>";
+            }
             var lot = new XElement(posted);
             lot.AddFirst(new XElement("id", ++nextId));
             SerialLots.Add(lot);

@@ -48,8 +48,9 @@ namespace ModuleImportExportIncwo
 
 
                 // Night window is 23h to 03h inclusive. Without the dataImported guard the full
-                // import would repeat every pass all night.
-                if ((heureCourante=="23" || heureCourante=="00" || heureCourante=="01" || heureCourante=="02" || heureCourante=="03" || config.startImport) && dataImported == true)
+                // import would repeat every pass all night; a manual request runs at once.
+                bool importDeNuit = heureCourante=="23" || heureCourante=="00" || heureCourante=="01" || heureCourante=="02" || heureCourante=="03";
+                if ((importDeNuit && dataImported == true) || config.startImport)
                 {
                     // The alert email goes out at the start of each Monday import run; a failure
                     // is only logged and never blocks the import.
@@ -103,9 +104,13 @@ namespace ModuleImportExportIncwo
                             import.importStockAlert(config);
                         }
 
-                        // Set only after every step succeeded; on an exception it stays true, so
-                        // the import is retried on a later pass.
-                        dataImported = false;
+                        // Set only after every step of a night run succeeded; on an exception it
+                        // stays true, so the import is retried on a later pass, and a manual run
+                        // leaves the night's import to come.
+                        if (importDeNuit)
+                        {
+                            dataImported = false;
+                        }
                         log("import des données terminé tous est OK - " + System.DateTime.Now.ToString());
                     }
                     catch (Exception e)
@@ -165,9 +170,9 @@ namespace ModuleImportExportIncwo
         {
             string entrepoName = "";
 
+            Connexion connexion = new Connexion();
             try
             {
-                Connexion connexion = new Connexion();
                 MySqlCommand command = new MySqlCommand();
                 connexion.connexion.Open();
                 MySqlCommand selectCommand = new MySqlCommand("SELECT `name` FROM `import_warehouses` WHERE `idWarehouse` = @idWarehouse;", connexion.connexion);
@@ -183,6 +188,7 @@ namespace ModuleImportExportIncwo
             }
             catch (Exception)
             {
+                connexion.connexion.Close();
             }
 
             if (entrepoName == "")

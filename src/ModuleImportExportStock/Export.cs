@@ -5,13 +5,14 @@
  * exists, only those are exported in that run. The created movements are passed to postMouvement,
  * which writes grouped summary rows into the second database through ConnexionDLUO. After any
  * failure, pending rows are checked product by product against the service, lien groups whose
- * product lookup returns an HTTP error are deleted, and the method pauses.
+ * product lookup returns not found are deleted, and the method pauses.
  */
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Net;
+using System.Security;
 using System.Text;
 using System.Threading;
 using ModuleImportExportIncwo;
@@ -85,70 +86,81 @@ namespace ModuleImportExportStock
             bool start = true;
             try
             {
-                while (dataReader.Read())
+                try
                 {
-                    if (start)
+                    while (dataReader.Read())
                     {
-                        this.log("Démarrage du module export des stocks - " + DateTime.Now.ToString());
-                        start = false;
-                    }
-                    Mouvement mouvement = new Mouvement();
-                    string xml = string.Empty;
-                    // Columns are read by their position in the SELECT list: 0 is the local id, 1
-                    // the product, 2 the direction, 3 the quantity, 4 moved_at, 5 the warehouse, 6
-                    // lien and 7 the type.
-                    xml = @"<stock_movement><customer_product_id>" + dataReader[1] + @"</customer_product_id><direction>" + dataReader[2].ToString() + @"</direction><quantity>" + dataReader[3].ToString() + @"</quantity><moved_at>" + dataReader[4].ToString() + @"</moved_at><origin_warehouse_id>" + dataReader[5].ToString() + @"</origin_warehouse_id></stock_movement>";
-                    // An error status from the service surfaces as a WebException and jumps to the
-                    // catch block, with this row not yet deleted locally.
-                    String rspXML = postIncwo(xml, incwoUrl + "/stock_movements/create_inside.xml");
-                    XmlSerializer serializer = new XmlSerializer(typeof(Stock_movement));
-                    using (TextReader reader = new StringReader(rspXML))
-                    {
-                        // The id the service assigned to the new movement, which both the lot
-                        // posts and postMouvement need; the local id is never sent.
-                        idMouvement = ((Stock_movement)serializer.Deserialize(reader)).Id;
-                    }
-                    mouvement.Id = idMouvement;
-                    mouvement.Customer_product_id = dataReader[1].ToString();
-                    mouvement.Lien = dataReader[6].ToString();
-                    mouvement.Name = dataReader[7].ToString();
-                    mouvements.Add(mouvement);
-                    connection2.Open();
-                    cmd2 = new MySql.Data.MySqlClient.MySqlCommand("SELECT lot_reference, customer_product_id, quantity, origin_warehouse_id, direction, peremption_date FROM export_serial_lot_movements eslm INNER JOIN export_stock_movements esm ON esm.id = eslm.id_stock_movement WHERE esm.id = @id", connection2);
-                    // The lot query joins on the movement row, so it must run before that row is
-                    // deleted below.
-                    cmd2.Parameters.AddWithValue("@id", dataReader[0]);
-                    using (MySqlDataReader dataReader2 = cmd2.ExecuteReader())
-                    {
-                        while (dataReader2.Read())
+                        if (start)
                         {
-                            xml = @"<serial_lot><lot_reference>" + dataReader2[0] + @"</lot_reference><stock_movement_id>" + idMouvement + @"</stock_movement_id><customer_product_id>" + dataReader2[1] + @"</customer_product_id><quantity>" + dataReader2[2].ToString() + @"</quantity><warehouse_id>" + dataReader2[3].ToString() + @"</warehouse_id><direction>" + dataReader2[4].ToString() + @"</direction><peremption_date>" + dataReader2[5].ToString() + @"</peremption_date></serial_lot>";
-                            postIncwo(xml, incwoUrl + "/serial_lot/serial_lots.xml");
+                            this.log("Démarrage du module export des stocks - " + DateTime.Now.ToString());
+                            start = false;
                         }
+                        Mouvement mouvement = new Mouvement();
+                        string xml = string.Empty;
+                        // Columns are read by their position in the SELECT list: 0 is the local id, 1
+                        // the product, 2 the direction, 3 the quantity, 4 moved_at, 5 the warehouse, 6
+                        // lien and 7 the type.
+                        xml = @"<stock_movement><customer_product_id>" + dataReader[1] + @"</customer_product_id><direction>" + SecurityElement.Escape(dataReader[2].ToString()) + @"</direction><quantity>" + SecurityElement.Escape(dataReader[3].ToString()) + @"</quantity><moved_at>" + SecurityElement.Escape(dataReader[4].ToString()) + @"</moved_at><origin_warehouse_id>" + SecurityElement.Escape(dataReader[5].ToString()) + @"</origin_warehouse_id></stock_movement>";
+                        // An error status from the service surfaces as a WebException and jumps to the
+                        // catch block, with this row not yet deleted locally.
+                        String rspXML = postIncwo(xml, incwoUrl + "/stock_movements/create_inside.xml");
+                        XmlSerializer serializer = new XmlSerializer(typeof(Stock_movement));
+                        using (TextReader reader = new StringReader(rspXML))
+                        {
+                            // The id the service assigned to the new movement, which both the lot
+                            // posts and postMouvement need; the local id is never sent.
+                            idMouvement = ((Stock_movement)serializer.Deserialize(reader)).Id;
+                        }
+                        mouvement.Id = idMouvement;
+                        mouvement.Customer_product_id = dataReader[1].ToString();
+                        mouvement.Lien = dataReader[6].ToString();
+                        mouvement.Name = dataReader[7].ToString();
+                        mouvements.Add(mouvement);
+                        try
+                        {
+                            connection2.Open();
+                            cmd2 = new MySql.Data.MySqlClient.MySqlCommand("SELECT lot_reference, customer_product_id, quantity, origin_warehouse_id, direction, peremption_date FROM export_serial_lot_movements eslm INNER JOIN export_stock_movements esm ON esm.id = eslm.id_stock_movement WHERE esm.id = @id", connection2);
+                            // The lot query joins on the movement row, so it must run before that row is
+                            // deleted below.
+                            cmd2.Parameters.AddWithValue("@id", dataReader[0]);
+                            using (MySqlDataReader dataReader2 = cmd2.ExecuteReader())
+                            {
+                                while (dataReader2.Read())
+                                {
+                                    xml = @"<serial_lot><lot_reference>" + SecurityElement.Escape(dataReader2[0].ToString()) + @"</lot_reference><stock_movement_id>" + idMouvement + @"</stock_movement_id><customer_product_id>" + dataReader2[1] + @"</customer_product_id><quantity>" + SecurityElement.Escape(dataReader2[2].ToString()) + @"</quantity><warehouse_id>" + SecurityElement.Escape(dataReader2[3].ToString()) + @"</warehouse_id><direction>" + SecurityElement.Escape(dataReader2[4].ToString()) + @"</direction><peremption_date>" + SecurityElement.Escape(dataReader2[5].ToString()) + @"</peremption_date></serial_lot>";
+                                    postIncwo(xml, incwoUrl + "/serial_lot/serial_lots.xml");
+                                }
+                            }
+                        }
+                        finally
+                        {
+                            connection2.Close();
+
+                            connection2.Open();
+                            // Lots are deleted before their movement. The movement exists on the
+                            // service once its post has returned, so both local rows are deleted
+                            // even when a lot post fails; else the next run would create it again.
+                            cmd2 = new MySqlCommand("DELETE FROM `export_serial_lot_movements` WHERE id_stock_movement = @id", connection2);
+                            cmd2.Parameters.AddWithValue("@id", dataReader[0]);
+                            cmd2.ExecuteNonQuery();
+                            connection2.Close();
+                            connection2.Open();
+                            cmd2 = new MySqlCommand("DELETE FROM `export_stock_movements` WHERE id = @id", connection2);
+                            cmd2.Parameters.AddWithValue("@id", dataReader[0]);
+                            cmd2.ExecuteNonQuery();
+                            connection2.Close();
+                        }
+
                     }
-                    connection2.Close();
-
-                    connection2.Open();
-                    // Lots are deleted before their movement, and only after every post for this
-                    // movement has returned, so a failure partway through leaves both local rows
-                    // in place.
-                    cmd2 = new MySqlCommand("DELETE FROM `export_serial_lot_movements` WHERE id_stock_movement = @id", connection2);
-                    cmd2.Parameters.AddWithValue("@id", dataReader[0]);
-                    cmd2.ExecuteNonQuery();
-                    connection2.Close();
-                    connection2.Open();
-                    cmd2 = new MySqlCommand("DELETE FROM `export_stock_movements` WHERE id = @id", connection2);
-                    cmd2.Parameters.AddWithValue("@id", dataReader[0]);
-                    cmd2.ExecuteNonQuery();
-                    connection2.Close();
-
                 }
-
-                if (mouvements.Count > 0)
+                finally
                 {
-                    // Reached only when the loop ends without an exception; after a failure, the
-                    // movements already sent in this run are not summarised.
-                    postMouvement(mouvements);
+                    if (mouvements.Count > 0)
+                    {
+                        // Also reached when the loop fails, so the movements already sent in
+                        // this run are summarised as well.
+                        postMouvement(mouvements);
+                    }
                 }
 
 
@@ -180,8 +192,8 @@ namespace ModuleImportExportStock
                 }
 
                 // Repeats until one full pass over the remaining rows finds every product on the
-                // service; each pass that hits an HTTP error status deletes one lien group and
-                // starts again with a fresh query.
+                // service; each pass whose lookup returns not found deletes one lien group and
+                // starts again with a fresh query. Any other failure ends the purge.
                 while (!loop)
                 {
                     // Reset on every pass, so a failure before any row is read, while id is still
@@ -207,11 +219,14 @@ namespace ModuleImportExportStock
                     }
                     catch (WebException ex)
                     {
+                        // A lookup that fails without a not found answer, or a row without lien,
+                        // deletes nothing, so the purge stops instead of repeating the same pass.
+                        loop = id == 0 || (ex.Response as HttpWebResponse)?.StatusCode != HttpStatusCode.NotFound;
                         if (id != 0)
                         {
-                            // ProtocolError means the service answered with an error status; any
-                            // other WebException status deletes nothing and the pass repeats.
-                            if (ex.Status == WebExceptionStatus.ProtocolError)
+                            // Only not found tells that the service does not know the product; a
+                            // transient error status such as 500 or 503 deletes nothing.
+                            if ((ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.NotFound)
                             {
 
                                 connection.Close();
@@ -243,6 +258,8 @@ namespace ModuleImportExportStock
                         }
                     }
                 }
+                connection.Close();
+                connection2.Close();
                 // A pause of five minutes and ten seconds follows every failure, whether or not
                 // the purge ran, before the method returns.
                 Thread.Sleep(new TimeSpan(0, 5, 10));
@@ -295,8 +312,8 @@ namespace ModuleImportExportStock
                             {
                                 // For type etiquette the count is divided by the product's
                                 // import_compound_products rows. A count of 0, or a failed
-                                // TryParse, becomes 1, and a query error leaves 1, so the divisor
-                                // is never 0.
+                                // TryParse, becomes 1, and a query error leaves 1 and closes the
+                                // connection, so the divisor is never 0.
                                 int repeat = 1;
                                 try
                                 {
@@ -318,6 +335,7 @@ namespace ModuleImportExportStock
                                 }
                                 catch (Exception ex)
                                 {
+                                    connection2.connexion.Close();
                                     this.log("Erreur dans copy des mouvements - " + DateTime.Now.ToString());
                                 }
                                 // Integer division drops the remainder: 6 movements over 3

@@ -254,8 +254,9 @@ namespace ModuleImportExportStock
 					}
 					catch (Exception)
 					{
-						// The log message carries the compound id and the local time at which the
-						// failure occurred.
+						// The connection is closed so that the next line can open it again. The
+						// log message carries the compound id and the local time of the failure.
+						connexion.connexion.Close();
 						this.log("Impossible de télécharger le composant produit " + t + " - " + DateTime.Now.ToString());
 					}
 				}
@@ -508,11 +509,11 @@ namespace ModuleImportExportStock
 			{
 				foreach (StockAlert.Stock_alert Stock_alert in Stock_alerts.Stock_alert)
 				{
+					// Every alert opens a fresh Connexion rather than reusing the one created
+					// for the cleanup statements.
+					ModuleImportExportIncwo.MODEL.Connexion connexion2 = new ModuleImportExportIncwo.MODEL.Connexion();
 					try
 					{
-						// Every alert opens a fresh Connexion rather than reusing the one created
-						// for the cleanup statements.
-						ModuleImportExportIncwo.MODEL.Connexion connexion2 = new ModuleImportExportIncwo.MODEL.Connexion();
 						new MySqlCommand();
 						// A blank Alert_stock is stored as "0" while blank ids are stored as "".
 						// For example, an alert without a threshold gets alert_stock 0.
@@ -529,6 +530,7 @@ namespace ModuleImportExportStock
 					}
 					catch (Exception ex)
 					{
+						connexion2.connexion.Close();
 						// Two log rows are written: a timestamped marker, then the exception
 						// message. If log itself throws here, that exception leaves the method.
 						this.log("Erreur dans le module d'import stock alert - " + DateTime.Now.ToString());

@@ -1,4 +1,5 @@
 using System.Xml.Serialization;
+using System.Collections.Generic;
 
 namespace Product
 {
@@ -26,12 +27,11 @@ namespace Product
 	}
 	
 	/// <summary>
-	/// Holds a single count, not a list: if several warehouse_products_count elements arrive, only
-	/// one ends up in the property.
+	/// Holds every warehouse_products_count element that arrives, one per warehouse.
 	/// </summary>
 	[XmlRoot(ElementName="warehouse_products_counts")]
 	public class Warehouse_products_counts {
 		[XmlElement(ElementName="warehouse_products_count")]
-		public Warehouse_products_count Warehouse_products_count { get; set; }
+		public List<Warehouse_products_count> Warehouse_products_count { get; set; }
 	}
 }

@@ -40,8 +40,7 @@ namespace Stock
 		public string Quantity { get; set; }
 	}
 	/// <summary>
-	/// Unlike the Product version, this root holds a list plus paging, so a reply with many counts
-	/// is read whole.
+	/// Like the Product version, this root holds a list, and it also reads the paging block.
 	/// </summary>
 	[XmlRoot(ElementName="warehouse_products_counts")]
 	public class Warehouse_products_counts {

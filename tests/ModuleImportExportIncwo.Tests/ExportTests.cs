@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Xml.Linq;
 using ModuleImportExportStock;
@@ -95,6 +96,59 @@ namespace ModuleImportExportIncwo.Tests
             Assert.True(Db.WaitFor(() => Count("export_serial_lot_movements") == 0, 10));
             Assert.Contains("Impossible de faire le mouvement de stock pour le produit : 99999 (le mouvement est donc annulé)", Db.Logs());
             Assert.Empty(erp.StockMovements);
+        }
+
+        [Fact]
+        public void AMovementCreatedBeforeALotIsRefusedIsSummarisedAndNotSentAgain()
+        {
+            Db.Exec("INSERT INTO import_products (idIncwo, nom) VALUES ('41001', 'Thé vert Sencha')");
+            Lot(Movement(41001, 5), "", "");
+            ExportInBackground();
+            Assert.True(Db.WaitFor(() => Count("dluo.mouvement") == 1, 30));
+            Assert.Equal((string)Assert.Single(erp.StockMovements).Element("id"), Db.Column("SELECT idMouvementIncwo FROM dluo.mouvement")[0]);
+            Assert.Equal(0, Count("export_stock_movements"));
+            Assert.Equal(0, Count("export_serial_lot_movements"));
+        }
+
+        /// <summary>Waits for the purge, then checks that it left that many movements and stopped querying.</summary>
+        private static void AssertThePurgeStopsAndKeeps(int rows)
+        {
+            Assert.True(Db.WaitFor(() => Db.Logs().Any(m => m.StartsWith("Purge des données")), 30));
+            Thread.Sleep(1000);
+            long Selects() => long.Parse(Db.Column("SELECT VARIABLE_VALUE FROM information_schema.GLOBAL_STATUS WHERE VARIABLE_NAME = 'COM_SELECT'")[0]);
+            long before = Selects();
+            Thread.Sleep(2000);
+            Assert.InRange(Selects() - before, 0, 5);
+            Assert.Equal(rows, Count("export_stock_movements"));
+        }
+
+        [Fact]
+        public void APurgeDeletesNothingAndStopsForARowWithoutLienOrAnErrorOtherThanNotFound()
+        {
+            Movement(99999, 0);
+            ExportInBackground();
+            AssertThePurgeStopsAndKeeps(1);
+
+            // A service that lists products but answers 503 to everything else.
+            Db.Reset();
+            using var unavailable = new HttpListener();
+            int port = Erp.FreePort();
+            unavailable.Prefixes.Add("http://localhost:" + port + "/");
+            unavailable.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    for (HttpListenerContext context; (context = unavailable.GetContext()) != null; context.Response.Close())
+                        context.Response.StatusCode = context.Request.Url.AbsolutePath.Contains("/list/") ? 200 : 503;
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("INCWO_URL", "http://localhost:" + port);
+            Lot(Movement(41001, 5), "L-2026-01", "");
+            ExportInBackground();
+            AssertThePurgeStopsAndKeeps(1);
+            Assert.Equal(1, Count("export_serial_lot_movements"));
         }
 
         [Fact]

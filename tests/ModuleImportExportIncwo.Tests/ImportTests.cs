@@ -49,6 +49,16 @@ namespace ModuleImportExportIncwo.Tests
         }
 
         [Fact]
+        public void ACompoundLineThatCanNotBeWrittenIsLoggedAndTheNextLinesAreStillWritten()
+        {
+            Db.Exec("ALTER TABLE import_compound_products ADD CONSTRAINT refuse_41001 CHECK (idIncwoCompoundProducts <> '41001')");
+            try { import.compoundProductsAndLatInfosProduct(); }
+            finally { Db.Exec("ALTER TABLE import_compound_products DROP CONSTRAINT refuse_41001"); }
+            Assert.Equal(new[] { "41002" }, Db.Column("SELECT idIncwoCompoundProducts FROM import_compound_products"));
+            Assert.StartsWith("Impossible de télécharger le composant produit 41001 - ", Assert.Single(Db.Logs()));
+        }
+
+        [Fact]
         public void ImportAllSerialLotsReadsEveryPage()
         {
             import.importAllSerialLots();

@@ -64,13 +64,13 @@ namespace ModuleImportExportIncwo.Tests
         [Fact]
         public void MondayImportAsksTheWebApplicationForTheMailAndDataImportedIsResetAtFive()
         {
-            Db.Exec("UPDATE config SET startImport = 1");
             using var erp = Erp.Start();
             using var webApp = new WebAppStub(80);
-            using var service = new Service("@2026-12-21 04:59:50");
+            // The clock runs 180 times faster, so the night run reaches 05h within a minute.
+            using var service = new Service("@2026-12-21 03:00:00 x180");
             Assert.True(Db.WaitFor(() => Count(Done) == 1, 30));
             Assert.Equal(1, webApp.Calls);
-            Assert.True(Db.WaitFor(() => Count("Import terminé - ") == 1, 25));
+            Assert.True(Db.WaitFor(() => Count("Import terminé - ") == 1, 90));
             Assert.Equal(1, Count(Done));
         }
 

@@ -8,8 +8,9 @@ namespace ModuleImportExportIncwo.MODEL
         public MySql.Data.MySqlClient.MySqlConnection connexion = new MySql.Data.MySqlClient.MySqlConnection();
 
         /// <summary>
-        /// The first connection string is tried with a test open; if that fails, the second one is
-        /// used without being tested.
+        /// The first connection string, whose user and password come from the DB_USER and
+        /// DB_PASSWORD settings (root and empty when unset), is tried with a test open; if that
+        /// fails, the second one is used without being tested.
         /// </summary>
         public Connexion()
         {
@@ -20,7 +21,7 @@ namespace ModuleImportExportIncwo.MODEL
             MySql.Data.MySqlClient.MySqlConnection connexionLocal = new MySql.Data.MySqlClient.MySqlConnection();
             try
             {
-                    connexionLocal = new MySql.Data.MySqlClient.MySqlConnection("Server=localhost;Port=3306;Database=ht-incwo;User Id=root;Password=<db_password>;");
+                    connexionLocal = new MySql.Data.MySqlClient.MySqlConnection("Server=localhost;Port=3306;Database=ht-incwo;User Id=" + (Environment.GetEnvironmentVariable("DB_USER") ?? "root") + ";Password=" + Environment.GetEnvironmentVariable("DB_PASSWORD") + ";");
                     connexionLocal.Open();
                     connexionLocal.Close();
             }
