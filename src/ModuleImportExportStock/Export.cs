@@ -221,12 +221,13 @@ namespace ModuleImportExportStock
                     {
                         // A lookup that fails without a not found answer, or a row without lien,
                         // deletes nothing, so the purge stops instead of repeating the same pass.
-                        loop = id == 0 || (ex.Response as HttpWebResponse)?.StatusCode != HttpStatusCode.NotFound;
+                        // Only not found tells that the service does not know the product; a
+                        // transient error status such as 500 or 503 deletes nothing.
+                        bool notFound = (ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.NotFound;
+                        loop = id == 0 || !notFound;
                         if (id != 0)
                         {
-                            // Only not found tells that the service does not know the product; a
-                            // transient error status such as 500 or 503 deletes nothing.
-                            if ((ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.NotFound)
+                            if (notFound)
                             {
 
                                 connection.Close();
