@@ -143,21 +143,19 @@ namespace ModuleImportExportIncwo
             // Each call opens its own connection; a database failure throws out of log, and at the
             // top level of Main that stops the service.
             Connexion connexion = new Connexion();
-            MySqlCommand command = new MySqlCommand();
             connexion.connexion.Open();
             MySqlCommand insertCommand = new MySqlCommand("INSERT INTO `logs`(`msg`) VALUES (@msg)", connexion.connexion);
             insertCommand.Parameters.AddWithValue("@msg", log);
-            MySqlDataReader rdt = insertCommand.ExecuteReader();
+            insertCommand.ExecuteReader();
             connexion.connexion.Close();
         }
 
         public static void clearLog()
         {
             Connexion connexion = new Connexion();
-            MySqlCommand command = new MySqlCommand();
             connexion.connexion.Open();
             // Empties the table and resets its ids to restart at 1.
-            MySqlDataReader rdt = new MySqlCommand("DELETE FROM `logs`; ALTER TABLE `logs` AUTO_INCREMENT =1;", connexion.connexion).ExecuteReader();
+            new MySqlCommand("DELETE FROM `logs`; ALTER TABLE `logs` AUTO_INCREMENT =1;", connexion.connexion).ExecuteReader();
             connexion.connexion.Close();
         }
 
@@ -173,15 +171,14 @@ namespace ModuleImportExportIncwo
             Connexion connexion = new Connexion();
             try
             {
-                MySqlCommand command = new MySqlCommand();
                 connexion.connexion.Open();
                 MySqlCommand selectCommand = new MySqlCommand("SELECT `name` FROM `import_warehouses` WHERE `idWarehouse` = @idWarehouse;", connexion.connexion);
                 selectCommand.Parameters.AddWithValue("@idWarehouse", entrepoId);
-                MySqlDataReader rdt = selectCommand.ExecuteReader();
+                MySqlDataReader reader = selectCommand.ExecuteReader();
                 
-                if (rdt.Read())
+                if (reader.Read())
                 {
-                    entrepoName = rdt[0].ToString();
+                    entrepoName = reader[0].ToString();
                 }
 
                 connexion.connexion.Close();
@@ -205,23 +202,22 @@ namespace ModuleImportExportIncwo
         public static Config getConfig(Config config)
         {
             Connexion connexion = new Connexion();
-            MySqlCommand command = new MySqlCommand();
             connexion.connexion.Open();
             // The inner join gives no row when id_warehouse matches no warehouse; the config
             // object then keeps its previous values.
-            MySqlDataReader rdt = new MySqlCommand("SELECT `id_warehouse`, `email_incwo_connexion`, `password_incwo`, iw.entrepo_code, startImport, updateModuleLocal FROM `config` c INNER JOIN import_warehouses iw ON iw.idWarehouse = c.id_warehouse", connexion.connexion).ExecuteReader();
-            if(rdt.Read())
+            MySqlDataReader reader = new MySqlCommand("SELECT `id_warehouse`, `email_incwo_connexion`, `password_incwo`, iw.entrepo_code, startImport, updateModuleLocal FROM `config` c INNER JOIN import_warehouses iw ON iw.idWarehouse = c.id_warehouse", connexion.connexion).ExecuteReader();
+            if(reader.Read())
             {
-                config.id_warehouse = rdt[0].ToString();
-                config.email_incwo_connexion = rdt[1].ToString();
-                config.password_incwo = rdt[2].ToString();
-                config.entrepo_code = rdt[3].ToString();
+                config.id_warehouse = reader[0].ToString();
+                config.email_incwo_connexion = reader[1].ToString();
+                config.password_incwo = reader[2].ToString();
+                config.entrepo_code = reader[3].ToString();
                 bool truefalse;
                 // A value TryParse cannot read as a boolean (for example "0" or "1") leaves the
                 // flag false.
-                bool.TryParse(rdt[4].ToString(), out truefalse);
+                bool.TryParse(reader[4].ToString(), out truefalse);
                 config.startImport = truefalse;
-                bool.TryParse(rdt[5].ToString(), out truefalse);
+                bool.TryParse(reader[5].ToString(), out truefalse);
                 config.updateModuleLocal = truefalse;
 
             }
@@ -234,9 +230,8 @@ namespace ModuleImportExportIncwo
         public static Config updateConfig(Config config)
         {
             Connexion connexion = new Connexion();
-            MySqlCommand command = new MySqlCommand();
             connexion.connexion.Open();
-            MySqlDataReader rdt = new MySqlCommand("UPDATE `config` SET `startImport`=0;", connexion.connexion).ExecuteReader();
+            new MySqlCommand("UPDATE `config` SET `startImport`=0;", connexion.connexion).ExecuteReader();
             connexion.connexion.Close();
 
             // Returns the config as re-read after the reset, so startImport is false in the
@@ -247,9 +242,8 @@ namespace ModuleImportExportIncwo
         public static Config updateModuleLocal(Config config)
         {
             Connexion connexion = new Connexion();
-            MySqlCommand command = new MySqlCommand();
             connexion.connexion.Open();
-            MySqlDataReader rdt = new MySqlCommand("UPDATE `config` SET `updateModuleLocal`=0;", connexion.connexion).ExecuteReader();
+            new MySqlCommand("UPDATE `config` SET `updateModuleLocal`=0;", connexion.connexion).ExecuteReader();
             connexion.connexion.Close();
 
             // Same pattern as updateConfig, for the updateModuleLocal flag.

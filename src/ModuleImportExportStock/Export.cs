@@ -9,7 +9,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Security;
@@ -26,11 +25,6 @@ namespace ModuleImportExportStock
 {
     class Export
     {
-        private IntPtr handle;
-        private bool disposed = false;
-
-
-
         #region fields
         /// <summary>
         /// Used as the user:password pair of HTTP Basic authentication; postIncwo and getIncwo
@@ -42,7 +36,6 @@ namespace ModuleImportExportStock
         /// when it is set; every request path is appended to it.
         /// </summary>
         String incwoUrl = Environment.GetEnvironmentVariable("INCWO_URL") ?? "https://ee-syrivel.incwo.example";
-        private Component component = new Component();
         #endregion
 
         /// <summary>
@@ -437,7 +430,6 @@ namespace ModuleImportExportStock
         /// <returns></returns>
         public void getIncwo(string URL)
         {
-            string response = string.Empty;
             HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.CreateHttp(URL);
 
             httpRequest.Method = "GET";

@@ -9,7 +9,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -35,17 +34,13 @@ namespace ModuleImportExportStock
 		/// </summary>
 		public void  importAllProducts()
 		{
-			List<string> list = new List<string>();
-
 			// The download happens before the DELETE, so a failed request throws while the
 			// previous table contents are still in place.
-			List<string> list2 = this.getIncwoList(this.incwoUrl + "/customer_products/list/496396.xml", "include_data_editor_lines=1&per_page=50");
+			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/customer_products/list/496396.xml", "include_data_editor_lines=1&per_page=50");
 			// connexion carries the per-product commands, while connexion2 is used only for the
 			// two cleanup statements.
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			ModuleImportExportIncwo.MODEL.Connexion connexion2 = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			// ExecuteReader leaves an open reader on the connection, and MySql.Data refuses a
 			// second command while it is open. Closing after each statement is what lets the next
 			// one run.
@@ -57,21 +52,21 @@ namespace ModuleImportExportStock
 			// Resetting AUTO_INCREMENT makes the local id column count from 1 again for this run.
 			new MySqlCommand("ALTER TABLE import_products AUTO_INCREMENT =1;", connexion2.connexion).ExecuteReader();
 			connexion2.connexion.Close();
-			List<Products.Customer_products> list3 = new List<Products.Customer_products>();
+			List<Products.Customer_products> list = new List<Products.Customer_products>();
 			// One serializer is reused for every page, because each page string is a separate
 			// complete XML document of the same shape.
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(Products.Customer_products));
-			foreach (string sb in list2)
+			foreach (string sb in incwoList)
 			{
 				using (TextReader textReader = new StringReader(sb))
 				{
 					Products.Customer_products item = (Products.Customer_products)xmlSerializer.Deserialize(textReader);
-					list3.Add(item);
+					list.Add(item);
 				}
 			}
 			// The outer loop walks the pages in download order and the inner loop walks the
 			// product elements of each page.
-			foreach (Products.Customer_products Customer_products in list3)
+			foreach (Products.Customer_products Customer_products in list)
 			{
 				foreach (Products.Customer_product Customer_product in Customer_products.Customer_product)
 				{
@@ -200,12 +195,7 @@ namespace ModuleImportExportStock
 		/// </summary>
 		public void compoundProductsAndLatInfosProduct()
 		{
-			new List<string>();
-
-			new ModuleImportExportIncwo.MODEL.Connexion();
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
-			new MySqlCommand();
 			connexion.connexion.Open();
 			// Here the table is emptied before the download, so a failed request leaves
 			// import_compound_products empty.
@@ -270,10 +260,7 @@ namespace ModuleImportExportStock
 		/// </summary>
 		public void importAllSerialLots()
 		{
-			new List<string>();
-
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			connexion.connexion.Open();
 			new MySqlCommand("DELETE FROM `import_serial_lots`", connexion.connexion).ExecuteReader();
 			connexion.connexion.Close();
@@ -319,9 +306,7 @@ namespace ModuleImportExportStock
 		/// </summary>
 		public void importAllStock(ModuleImportExportIncwo.Config config)
 		{
-			new List<string>();
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			connexion.connexion.Open();
 			new MySqlCommand("DELETE FROM `import_warehouses_stock`", connexion.connexion).ExecuteReader();
 			connexion.connexion.Close();
@@ -365,7 +350,6 @@ namespace ModuleImportExportStock
 		public void importAllVendorPricings()
 		{
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			connexion.connexion.Open();
 			new MySqlCommand("DELETE FROM `import_vendor_pricings`", connexion.connexion).ExecuteReader();
 			connexion.connexion.Close();
@@ -373,7 +357,6 @@ namespace ModuleImportExportStock
 			new MySqlCommand("ALTER TABLE import_vendor_pricings AUTO_INCREMENT =1;", connexion.connexion).ExecuteReader();
 			connexion.connexion.Close();
 			List<VandorPricings.Vendor_pricings> list = new List<VandorPricings.Vendor_pricings>();
-			new List<string>();
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/vendor_pricings/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(VandorPricings.Vendor_pricings));
 			foreach (string sb in incwoList)
@@ -413,7 +396,6 @@ namespace ModuleImportExportStock
 		public void importAllProductCategories()
 		{
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			connexion.connexion.Open();
 			// Both tables are cleared in one command text. MySql.Data sends the
 			// semicolon-separated statements as a batch.
@@ -423,7 +405,6 @@ namespace ModuleImportExportStock
 			new MySqlCommand("ALTER TABLE import_product_categories AUTO_INCREMENT =1; ALTER TABLE import_product_lien_categories AUTO_INCREMENT =1;", connexion.connexion).ExecuteReader();
 			connexion.connexion.Close();
 			List<ProductCategories.Customer_product_categories> list = new List<ProductCategories.Customer_product_categories>();
-			new List<string>();
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/customer_product_categories/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(ProductCategories.Customer_product_categories));
 			foreach (string sb in incwoList)
@@ -486,7 +467,6 @@ namespace ModuleImportExportStock
 		public void importStockAlert(ModuleImportExportIncwo.Config config)
 		{
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			connexion.connexion.Open();
 			new MySqlCommand("DELETE FROM `import_stock_alert`", connexion.connexion).ExecuteReader();
 			connexion.connexion.Close();
@@ -494,7 +474,6 @@ namespace ModuleImportExportStock
 			new MySqlCommand("ALTER TABLE import_stock_alert AUTO_INCREMENT =1;", connexion.connexion).ExecuteReader();
 			connexion.connexion.Close();
 			List<StockAlert.Stock_alerts> list = new List<StockAlert.Stock_alerts>();
-			new List<string>();
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/warehouses/alerts/496396/" + config.id_warehouse + ".xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(StockAlert.Stock_alerts));
 			foreach (string sb in incwoList)
@@ -514,7 +493,6 @@ namespace ModuleImportExportStock
 					ModuleImportExportIncwo.MODEL.Connexion connexion2 = new ModuleImportExportIncwo.MODEL.Connexion();
 					try
 					{
-						new MySqlCommand();
 						// A blank Alert_stock is stored as "0" while blank ids are stored as "".
 						// For example, an alert without a threshold gets alert_stock 0.
 						Stock_alert.Alert_stock = ((string.IsNullOrWhiteSpace(Stock_alert.Alert_stock)) ? "0" : Stock_alert.Alert_stock);
@@ -547,7 +525,6 @@ namespace ModuleImportExportStock
 		public string getIncwo(string URL)
 		{
 			string result = string.Empty;
-			new Pagination.Pagination();
 			HttpWebResponse httpWebResponse = null;
 			HttpWebRequest httpWebRequest = WebRequest.CreateHttp(URL);
 			httpWebRequest.Method = "GET";
@@ -679,7 +656,6 @@ namespace ModuleImportExportStock
 		public void log(string log)
 		{
 			ModuleImportExportIncwo.MODEL.Connexion connexion = new ModuleImportExportIncwo.MODEL.Connexion();
-			new MySqlCommand();
 			connexion.connexion.Open();
 			MySqlCommand logCommand = new MySqlCommand("INSERT INTO `logs`(`msg`) VALUES (@msg)", connexion.connexion);
 			this.addParameter(logCommand, "@msg", log);
@@ -728,10 +704,6 @@ namespace ModuleImportExportStock
 			command.Parameters.AddWithValue(name, Convert.ToString(value));
 		}
 
-		private IntPtr handle;
-
-		private bool disposed = false;
-
 		/// <summary>
 		/// Credentials in user:password form. getIncwo and getIncwoList encode them into the Basic
 		/// Authorization header of every request.
@@ -743,7 +715,5 @@ namespace ModuleImportExportStock
 		/// when it is set; every request path is appended to it.
 		/// </summary>
 		private string incwoUrl = Environment.GetEnvironmentVariable("INCWO_URL") ?? "https://erp-account.example";
-
-		private Component component = new Component();
 	}
 }
