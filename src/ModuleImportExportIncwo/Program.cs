@@ -59,7 +59,7 @@ namespace ModuleImportExportIncwo
                         try
                         {
                             HttpWebResponse webResponse = null;
-                            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.CreateHttp("http://localhost/HT/php/API/sendEmailStockAlert.php");
+                            HttpWebRequest httpWebRequest = WebRequest.CreateHttp("http://localhost/HT/php/API/sendEmailStockAlert.php");
 
                             httpWebRequest.Method = "GET";
                             using (webResponse = httpWebRequest.GetResponse() as HttpWebResponse)

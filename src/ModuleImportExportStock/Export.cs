@@ -401,7 +401,7 @@ namespace ModuleImportExportStock
         public string postIncwo(string xml, string URL)
         {
             string responseXml = string.Empty;
-            HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.CreateHttp(URL);
+            HttpWebRequest httpRequest = WebRequest.CreateHttp(URL);
 
             httpRequest.Method = "POST";
             // The body is UTF-8, and its byte length, not the string length, goes into
@@ -417,7 +417,7 @@ namespace ModuleImportExportStock
             stream.Close();
             // GetResponse throws a WebException for error statuses, so only a success body is ever
             // returned to the caller for deserializing.
-            using (Stream stream2 = ((HttpWebRequest)httpRequest).GetResponse().GetResponseStream())
+            using (Stream stream2 = httpRequest.GetResponse().GetResponseStream())
             {
                 responseXml = new StreamReader(stream2).ReadToEnd();
             }
@@ -430,7 +430,7 @@ namespace ModuleImportExportStock
         /// <returns></returns>
         public void getIncwo(string URL)
         {
-            HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.CreateHttp(URL);
+            HttpWebRequest httpRequest = WebRequest.CreateHttp(URL);
 
             httpRequest.Method = "GET";
             httpRequest.ContentType = "text/xml";

@@ -568,14 +568,14 @@ namespace ModuleImportExportStock
 				httpWebRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.password));
 				// Timeout is in milliseconds, so 10,000,000 allows about 2.8 hours per page.
 				httpWebRequest.Timeout = 10000000;
-				// The same response is held in both variables, and the finally block disposes it
-				// whether the body is read or an exception is thrown.
-				HttpWebResponse httpWebResponse2 = httpWebResponse = (httpWebRequest.GetResponse() as HttpWebResponse);
+				// The finally block disposes the response whether the body is read or an exception
+				// is thrown.
+				httpWebResponse = httpWebRequest.GetResponse() as HttpWebResponse;
 				try
 				{
 					// The page is accepted when the status description is "OK" or the code is 200
 					// or 202. Anything else throws with the description in the message.
-					if (!(httpWebResponse.StatusDescription != "OK") || httpWebResponse.StatusCode == HttpStatusCode.OK || httpWebResponse.StatusCode == HttpStatusCode.Accepted)
+					if (httpWebResponse.StatusDescription == "OK" || httpWebResponse.StatusCode == HttpStatusCode.OK || httpWebResponse.StatusCode == HttpStatusCode.Accepted)
 					{
 						// The reader is not disposed itself; disposing the response in the finally
 						// block releases the underlying stream.
@@ -588,9 +588,9 @@ namespace ModuleImportExportStock
 				}
 				finally
 				{
-					if (httpWebResponse2 != null)
+					if (httpWebResponse != null)
 					{
-						((IDisposable)httpWebResponse2).Dispose();
+						httpWebResponse.Dispose();
 					}
 				}
 			}
@@ -630,7 +630,7 @@ namespace ModuleImportExportStock
 				httpWebRequest2.Timeout = 10000000;
 				// Later pages have no status check, so an error appears only if GetResponse
 				// throws.
-				HttpWebResponse httpWebResponse3 = httpWebResponse = (httpWebRequest2.GetResponse() as HttpWebResponse);
+				httpWebResponse = httpWebRequest2.GetResponse() as HttpWebResponse;
 				try
 				{
 					StreamReader streamReader2 = new StreamReader(httpWebResponse.GetResponseStream());
@@ -638,9 +638,9 @@ namespace ModuleImportExportStock
 				}
 				finally
 				{
-					if (httpWebResponse3 != null)
+					if (httpWebResponse != null)
 					{
-						((IDisposable)httpWebResponse3).Dispose();
+						httpWebResponse.Dispose();
 					}
 				}
 			}
