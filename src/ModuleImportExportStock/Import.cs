@@ -56,9 +56,9 @@ namespace ModuleImportExportStock
 			// One serializer is reused for every page, because each page string is a separate
 			// complete XML document of the same shape.
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(Products.Customer_products));
-			foreach (string sb in incwoList)
+			foreach (string page in incwoList)
 			{
-				using (TextReader textReader = new StringReader(sb))
+				using (TextReader textReader = new StringReader(page))
 				{
 					Products.Customer_products item = (Products.Customer_products)xmlSerializer.Deserialize(textReader);
 					list.Add(item);
@@ -209,9 +209,9 @@ namespace ModuleImportExportStock
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/customer_product_lines/index/496396.xml", "");
 			List<CustomerProductLines.CustomerProductLines> list = new List<CustomerProductLines.CustomerProductLines>();
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(CustomerProductLines.CustomerProductLines));
-			foreach (string sb in incwoList)
+			foreach (string page in incwoList)
 			{
-				using (TextReader textReader = new StringReader(sb))
+				using (TextReader textReader = new StringReader(page))
 				{
 					CustomerProductLines.CustomerProductLines item = (CustomerProductLines.CustomerProductLines)xmlSerializer.Deserialize(textReader);
 					list.Add(item);
@@ -221,23 +221,23 @@ namespace ModuleImportExportStock
 			{
 				foreach (CustomerProductLines.CustomerProductLine CustomerProductLine in CustomerProductLines.CustomerProductLine)
 				{
-					string t = CustomerProductLine.CustomerProductId.ToString();
-					string text = CustomerProductLine.ParentProductId.ToString();
+					string customerProductId = CustomerProductLine.CustomerProductId.ToString();
+					string parentProductId = CustomerProductLine.ParentProductId.ToString();
 					// Under a culture that writes decimals with a comma, ToString gives for
 					// example "2,5". The Replace turns that into "2.5", the dot form MySQL parses.
-					string text2 = CustomerProductLine.MasterQuantity.ToString().Replace(",", ".");
+					string masterQuantity = CustomerProductLine.MasterQuantity.ToString().Replace(",", ".");
 					// A failure on one line is logged and the loop continues with the next line.
 					try
 					{
 						// Lines whose CustomerProductId renders as "0" produce no row and no log
 						// entry.
-						if (t != "0")
+						if (customerProductId != "0")
 						{
 							connexion.connexion.Open();
 							MySqlCommand insertCommand = new MySqlCommand("INSERT INTO `import_compound_products`(`idIncwoCompoundProducts`, `idIncwoProduct`, `master_quantity`) VALUES (@idIncwoCompoundProducts, @idIncwoProduct, @masterQuantity)", connexion.connexion);
-							this.addParameter(insertCommand, "@idIncwoCompoundProducts", t);
-							this.addParameter(insertCommand, "@idIncwoProduct", text);
-							this.addParameter(insertCommand, "@masterQuantity", text2);
+							this.addParameter(insertCommand, "@idIncwoCompoundProducts", customerProductId);
+							this.addParameter(insertCommand, "@idIncwoProduct", parentProductId);
+							this.addParameter(insertCommand, "@masterQuantity", masterQuantity);
 							insertCommand.ExecuteReader();
 							connexion.connexion.Close();
 						}
@@ -247,7 +247,7 @@ namespace ModuleImportExportStock
 						// The connection is closed so that the next line can open it again. The
 						// log message carries the compound id and the local time of the failure.
 						connexion.connexion.Close();
-						this.log("Impossible de télécharger le composant produit " + t + " - " + DateTime.Now.ToString());
+						this.log("Impossible de télécharger le composant produit " + customerProductId + " - " + DateTime.Now.ToString());
 					}
 				}
 			}
@@ -271,9 +271,9 @@ namespace ModuleImportExportStock
 			// No query parameters are passed, so every lot page is requested.
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/serial_lots/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(SerialLots.Serial_lots));
-			foreach (string sb in incwoList)
+			foreach (string page in incwoList)
 			{
-				using (TextReader textReader = new StringReader(sb))
+				using (TextReader textReader = new StringReader(page))
 				{
 					SerialLots.Serial_lots item = (SerialLots.Serial_lots)xmlSerializer.Deserialize(textReader);
 					list.Add(item);
@@ -317,9 +317,9 @@ namespace ModuleImportExportStock
 			// The warehouse id is concatenated as the last path segment before the .xml suffix.
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/warehouses/stocks/496396/" + config.id_warehouse + ".xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(Stock.Warehouse_products_counts));
-			foreach (string sb in incwoList)
+			foreach (string page in incwoList)
 			{
-				using (TextReader textReader = new StringReader(sb))
+				using (TextReader textReader = new StringReader(page))
 				{
 					Stock.Warehouse_products_counts item = (Stock.Warehouse_products_counts)xmlSerializer.Deserialize(textReader);
 					list.Add(item);
@@ -359,9 +359,9 @@ namespace ModuleImportExportStock
 			List<VandorPricings.Vendor_pricings> list = new List<VandorPricings.Vendor_pricings>();
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/vendor_pricings/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(VandorPricings.Vendor_pricings));
-			foreach (string sb in incwoList)
+			foreach (string page in incwoList)
 			{
-				using (TextReader textReader = new StringReader(sb))
+				using (TextReader textReader = new StringReader(page))
 				{
 					VandorPricings.Vendor_pricings item = (VandorPricings.Vendor_pricings)xmlSerializer.Deserialize(textReader);
 					list.Add(item);
@@ -407,9 +407,9 @@ namespace ModuleImportExportStock
 			List<ProductCategories.Customer_product_categories> list = new List<ProductCategories.Customer_product_categories>();
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/customer_product_categories/list/496396.xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(ProductCategories.Customer_product_categories));
-			foreach (string sb in incwoList)
+			foreach (string page in incwoList)
 			{
-				using (TextReader textReader = new StringReader(sb))
+				using (TextReader textReader = new StringReader(page))
 				{
 					ProductCategories.Customer_product_categories item = (ProductCategories.Customer_product_categories)xmlSerializer.Deserialize(textReader);
 					list.Add(item);
@@ -434,9 +434,9 @@ namespace ModuleImportExportStock
 					// This serializer is separate because product pages have a different root
 					// element from category pages.
 					XmlSerializer xmlSerializer2 = new XmlSerializer(typeof(Products.Customer_products));
-					foreach (string sb2 in incwoList2)
+					foreach (string productPage in incwoList2)
 					{
-						using (TextReader textReader2 = new StringReader(sb2))
+						using (TextReader textReader2 = new StringReader(productPage))
 						{
 							Products.Customer_products item2 = (Products.Customer_products)xmlSerializer2.Deserialize(textReader2);
 							list2.Add(item2);
@@ -476,9 +476,9 @@ namespace ModuleImportExportStock
 			List<StockAlert.Stock_alerts> list = new List<StockAlert.Stock_alerts>();
 			List<string> incwoList = this.getIncwoList(this.incwoUrl + "/warehouses/alerts/496396/" + config.id_warehouse + ".xml", "");
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(StockAlert.Stock_alerts));
-			foreach (string sb in incwoList)
+			foreach (string page in incwoList)
 			{
-				using (TextReader textReader = new StringReader(sb))
+				using (TextReader textReader = new StringReader(page))
 				{
 					StockAlert.Stock_alerts item = (StockAlert.Stock_alerts)xmlSerializer.Deserialize(textReader);
 					list.Add(item);
@@ -552,18 +552,18 @@ namespace ModuleImportExportStock
 			List<string> list = new List<string>();
 			Pagination.Pagination pagination = new Pagination.Pagination();
 			HttpWebResponse httpWebResponse = null;
-			// The loop body runs once: success sets flag and continue jumps to the exit test,
-			// while any other outcome throws out of the method.
-			bool flag = false;
-			while (!flag)
+			// The loop body runs once: success sets firstPageRead and continue jumps to the exit
+			// test, while any other outcome throws out of the method.
+			bool firstPageRead = false;
+			while (!firstPageRead)
 			{
-				string text = URL;
+				string firstPageUrl = URL;
 				// With an empty param, the first request carries no query string at all.
 				if (param != "")
 				{
-					text = text + "?" + param;
+					firstPageUrl = firstPageUrl + "?" + param;
 				}
-				HttpWebRequest httpWebRequest = WebRequest.CreateHttp(text);
+				HttpWebRequest httpWebRequest = WebRequest.CreateHttp(firstPageUrl);
 				httpWebRequest.Method = "GET";
 				httpWebRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.password));
 				// Timeout is in milliseconds, so 10,000,000 allows about 2.8 hours per page.
@@ -581,7 +581,7 @@ namespace ModuleImportExportStock
 						// block releases the underlying stream.
 						StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream());
 						list.Add(streamReader.ReadToEnd());
-						flag = true;
+						firstPageRead = true;
 						continue;
 					}
 					throw new Exception("Status retouné par incwo : " + httpWebResponse.StatusDescription);
@@ -597,34 +597,34 @@ namespace ModuleImportExportStock
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(Pagination.Pagination));
 			// Only the first page is searched for the pagination block, since it carries the page
 			// count for the whole listing.
-			int num = list[0].IndexOf("<pagination>");
-			int num2 = list[0].IndexOf("</pagination>");
-			if (num == -1 || num2 == -1)
+			int paginationStart = list[0].IndexOf("<pagination>");
+			int paginationEnd = list[0].IndexOf("</pagination>");
+			if (paginationStart == -1 || paginationEnd == -1)
 			{
 				return new List<string>();
 			}
 			// 13 is the length of "</pagination>", so the substring runs from the opening tag
 			// through the end of the closing tag. With tags at 100 and 180 this is Substring(100,
 			// 93).
-			using (TextReader textReader = new StringReader(list[0].Substring(num, num2 - num + 13)))
+			using (TextReader textReader = new StringReader(list[0].Substring(paginationStart, paginationEnd - paginationStart + 13)))
 			{
 				pagination = (Pagination.Pagination)xmlSerializer.Deserialize(textReader);
 			}
-			// If Total_pages is missing or not a number, TryParse leaves num3 at 0, the loop below
-			// never runs, and only page 1 is returned.
-			int.TryParse(pagination.Total_pages, out int num3);
-			// Pages run from 2 to num3 inclusive, so num3 = 3 fetches pages 2 and 3 and the list
-			// ends with three strings.
-			for (int i = 2; i < num3 + 1; i++)
+			// If Total_pages is missing or not a number, TryParse leaves totalPages at 0, the loop
+			// below never runs, and only page 1 is returned.
+			int.TryParse(pagination.Total_pages, out int totalPages);
+			// Pages run from 2 to totalPages inclusive, so totalPages = 3 fetches pages 2 and 3 and
+			// the list ends with three strings.
+			for (int i = 2; i < totalPages + 1; i++)
 			{
 				// On later pages, page comes first and param follows an ampersand. For example,
 				// the products call yields ?page=2&include_data_editor_lines=1&per_page=50.
-				string text2 = URL + "?page=" + i.ToString();
+				string pageUrl = URL + "?page=" + i.ToString();
 				if (param != "")
 				{
-					text2 = text2 + "&" + param;
+					pageUrl = pageUrl + "&" + param;
 				}
-				HttpWebRequest httpWebRequest2 = WebRequest.CreateHttp(text2);
+				HttpWebRequest httpWebRequest2 = WebRequest.CreateHttp(pageUrl);
 				httpWebRequest2.Method = "GET";
 				httpWebRequest2.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.password));
 				httpWebRequest2.Timeout = 10000000;
