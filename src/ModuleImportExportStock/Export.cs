@@ -30,7 +30,7 @@ namespace ModuleImportExportStock
         /// Used as the user:password pair of HTTP Basic authentication; postIncwo and getIncwo
         /// Base64-encode it into every request's Authorization header.
         /// </summary>
-        String password = "YOUR_INCWO_LOGIN:YOUR_INCWO_PASSWORD";
+        String credentials = "YOUR_INCWO_LOGIN:YOUR_INCWO_PASSWORD";
         /// <summary>
         /// Base address of the service's XML API, taken from the INCWO_URL environment variable
         /// when it is set; every request path is appended to it.
@@ -164,11 +164,11 @@ namespace ModuleImportExportStock
             {
                 int id = 0;
                 int idpro = 0;
-                bool loop = false;
+                bool stopPurge = false;
 
                 try
                 {
-                    // Serves as a reachability test: a WebException here sets loop, which skips
+                    // Serves as a reachability test: a WebException here sets stopPurge, which skips
                     // the purge entirely and goes straight to the pause.
                     getIncwo(incwoUrl + "/customer_products/list/496396.xml");
 
@@ -181,13 +181,13 @@ namespace ModuleImportExportStock
                 {
                     this.log("erreur impossible de se connecter à INCWO une attente de 1h est lancée avant de retenter " + DateTime.Now.ToString());
                     this.log(e.Message);
-                    loop = true;
+                    stopPurge = true;
                 }
 
                 // Repeats until one full pass over the remaining rows finds every product on the
                 // service; each pass whose lookup returns not found deletes one lien group and
                 // starts again with a fresh query. Any other failure ends the purge.
-                while (!loop)
+                while (!stopPurge)
                 {
                     // Reset on every pass, so a failure before any row is read, while id is still
                     // 0, deletes nothing.
@@ -208,7 +208,7 @@ namespace ModuleImportExportStock
                             idpro = Int32.Parse(dataReader[1].ToString());
                             getIncwo(incwoUrl + "/customer_products/show/496396/" + dataReader[1] + ".xml");
                         }
-                        loop = true; //pour ne pas boucler si secnd passage pour le pb est toujours en einte la boucle qui nous sors par un false ne se fait pas car pas capté le BDD remplie
+                        stopPurge = true; //pour ne pas boucler si secnd passage pour le pb est toujours en einte la boucle qui nous sors par un false ne se fait pas car pas capté le BDD remplie
                     }
                     catch (WebException ex)
                     {
@@ -217,7 +217,7 @@ namespace ModuleImportExportStock
                         // Only not found tells that the service does not know the product; a
                         // transient error status such as 500 or 503 deletes nothing.
                         bool notFound = (ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.NotFound;
-                        loop = id == 0 || !notFound;
+                        stopPurge = id == 0 || !notFound;
                         if (id != 0)
                         {
                             if (notFound)
@@ -411,7 +411,7 @@ namespace ModuleImportExportStock
             httpRequest.ContentLength = bytes.Length;
             // Encoding.Default is the system ANSI code page, so how non-ASCII characters in the
             // credentials are encoded depends on the machine.
-            httpRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(password));
+            httpRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(credentials));
             Stream stream = httpRequest.GetRequestStream();
             stream.Write(bytes, 0, bytes.Length);
             stream.Close();
@@ -434,7 +434,7 @@ namespace ModuleImportExportStock
 
             httpRequest.Method = "GET";
             httpRequest.ContentType = "text/xml";
-            httpRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(password));
+            httpRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(credentials));
             // The response is disposed unread; the call matters only because it throws a
             // WebException when the request fails or returns an error status.
             using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpRequest.GetResponse())

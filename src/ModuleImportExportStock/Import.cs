@@ -531,7 +531,7 @@ namespace ModuleImportExportStock
 			// The header value is the base64 of the credentials string encoded with
 			// Encoding.Default, the machine's ANSI code page, so any non-ASCII character in it
 			// depends on that code page.
-			httpWebRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.password));
+			httpWebRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.credentials));
 			// HttpWebRequest.GetResponse throws a WebException for error statuses, so such
 			// failures reach the caller as exceptions rather than as an empty result.
 			using (httpWebResponse = (httpWebRequest.GetResponse() as HttpWebResponse))
@@ -565,7 +565,7 @@ namespace ModuleImportExportStock
 				}
 				HttpWebRequest httpWebRequest = WebRequest.CreateHttp(firstPageUrl);
 				httpWebRequest.Method = "GET";
-				httpWebRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.password));
+				httpWebRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.credentials));
 				// Timeout is in milliseconds, so 10,000,000 allows about 2.8 hours per page.
 				httpWebRequest.Timeout = 10000000;
 				// The finally block disposes the response whether the body is read or an exception
@@ -626,7 +626,7 @@ namespace ModuleImportExportStock
 				}
 				HttpWebRequest httpWebRequest2 = WebRequest.CreateHttp(pageUrl);
 				httpWebRequest2.Method = "GET";
-				httpWebRequest2.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.password));
+				httpWebRequest2.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(this.credentials));
 				httpWebRequest2.Timeout = 10000000;
 				// Later pages have no status check, so an error appears only if GetResponse
 				// throws.
@@ -708,7 +708,7 @@ namespace ModuleImportExportStock
 		/// Credentials in user:password form. getIncwo and getIncwoList encode them into the Basic
 		/// Authorization header of every request.
 		/// </summary>
-		private string password = "<INCWO_USER>:<INCWO_PASSWORD>";
+		private string credentials = "<INCWO_USER>:<INCWO_PASSWORD>";
 
 		/// <summary>
 		/// Base address of the service's XML API, taken from the INCWO_URL environment variable
