@@ -151,13 +151,8 @@ namespace Product
         public string Link_to_product { get; set; }
         [XmlElement(ElementName = "description")]
         public string Description { get; set; }
-        /// <summary>
-        /// This property is filled from the additional_public_infos element even though its name
-        /// follows the data_editor_lines pattern; trace values by ElementName, not by property
-        /// name.
-        /// </summary>
         [XmlElement(ElementName = "additional_public_infos")]
-        public string Data_editor_lines_4963961041190 { get; set; }
+        public string Additional_public_infos { get; set; }
         /// <summary>
         /// These element names contain a hyphen, which a C# identifier cannot, so each property
         /// name drops it; only the ElementName string decides which element fills the property.
